@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PTTracker.Views
+{
+    public partial class ViewExerciseCard : ContentView
+    {
+        public ViewExerciseCard()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PTTracker.Views{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ViewOnboardingContinue : ContentView {
+
+        public ViewOnboardingContinue () {
+
+            InitializeComponent ();
+
+        }
+    }
+
+}

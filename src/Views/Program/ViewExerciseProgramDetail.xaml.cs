@@ -1,0 +1,16 @@
+using PTTracker.ViewModel.Program;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PTTracker.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ViewExerciseProgramDetail : ContentPage
+    {
+        public ViewExerciseProgramDetail(int contactID)
+        {
+            InitializeComponent();
+            this.BindingContext = new ViewModelExerciseProgramDetail(this.Navigation, contactID);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace PTTracker.Views
+{
+    using ViewModel;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    using Xamarin.Forms.PlatformConfiguration;
+    using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+
+    /// <summary>
+    /// ViewProgramRunStart
+    /// </summary>
+    public partial class ViewProgramRunStart : ContentPage
+    {
+        public ViewProgramRunStart()
+        {
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            BindingContext = new ViewModelProgramRunStart(Navigation);
+        }
+    }
+}

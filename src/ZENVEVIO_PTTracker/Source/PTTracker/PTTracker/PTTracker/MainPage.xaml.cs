@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PTTracker
+{
+    public partial class MainPage : ContentPage
+    {
+        public MainPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
