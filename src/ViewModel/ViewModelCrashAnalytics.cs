@@ -407,6 +407,8 @@ namespace PTTracker.ViewModel
                 if ((!_initialAnaltyicsSetting) && (_updateAnalyticsValue))
                 {
                     UpdateAnalyticsDataCommand.Execute(ShowReporting);
+                    new Helpers.AnalyticsSendHelper().AnalyticsEnableChangeCommand.Execute(new Helpers.AnalyticsSendHelper.AnalyticsEnableValues
+                        { Enable = value, ShowError = ShowReporting, Source = "ViewModelCrashAnalytics" });
                 }
 
                 _initialAnaltyicsSetting = false;

@@ -55,7 +55,7 @@ namespace PTTracker.ViewModel
                 ShowError = true,
                 LogEventName = "report_show"
             };
-            _analyticsSendHelper.AnalyticsScreenSendCommand.Execute(values);
+            _analyticsSendHelper.AnalyticsLogEventCommand.Execute(values);
             FetchData(startDateTime);
         }
 

@@ -3,8 +3,6 @@ namespace PTTracker.Views
     using ViewModel;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    using Xamarin.Forms.PlatformConfiguration;
-    using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
     /// <summary>
     /// ViewProgramRunStart

@@ -1,4 +1,4 @@
-using PTTracker.Model;
+using PTTracker.Models;
 using PTTracker.ViewModel;
 using PTTracker.ViewModel.Report;
 using System;

@@ -85,7 +85,7 @@ namespace PTTracker
             var showClickwrap = vmConsent.AskUserForAuthorization();
             vmConsent = null;
 
-            if (ViewModelConsentClickwrap.ConsentAskType.NoConsentNeeded == showClickwrap)
+            if (ViewModelConsentClickwrap.ConsentAskType.None == showClickwrap)
             {
                 this.ResetMainOrOnboardingPage(getConnection.Connection);
             }
@@ -122,7 +122,7 @@ namespace PTTracker
             return Device.Idiom;
         }
 
-        void ShowClickwrap(SQLite.SQLiteConnection connection)
+        public void ShowClickwrap(SQLite.SQLiteConnection connection = null)
         {
             // Create tablelements for crashanalytics, don't
             // include sending any data
@@ -146,7 +146,7 @@ namespace PTTracker
         // the reset onboarding toggle is pressed in the Settings view.
         // If onboarding status is not set, we go here:
         // StartPage, previous pages after clicking done button
-        public void ResetMainOrOnboardingPage(SQLite.SQLiteConnection connection)
+        public void ResetMainOrOnboardingPage(SQLite.SQLiteConnection connection = null)
         {
             // View model to get the onboarding status of this run.
             var vmOnboarding = new ViewModelOnboarding(null, false);

@@ -1,0 +1,89 @@
+// Plain stand-in for Xamarin.Forms.Xaml: XAML is not rendered here. LoadFromXaml reads the embedded .xaml of
+// a page or view, sets the root's plain Title, creates the elements named with x:Name, and creates the app's
+// own nested views (outside data templates) as the root's children, so that their constructors run as on a
+// phone. Bindings, converters and styles are not evaluated.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+
+namespace Xamarin.Forms.Xaml
+{
+    public enum XamlCompilationOptions { Skip = 1, Compile = 2 }
+
+    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class)]
+    public sealed class XamlCompilationAttribute : Attribute
+    {
+        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { }
+    }
+
+    public static class Extensions
+    {
+        static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2009/xaml";
+        const string ClrNamespace = "clr-namespace:";
+
+        public static TXaml LoadFromXaml<TXaml>(this TXaml view, Type callingType)
+        {
+            var root = FindXaml(callingType);
+            var title = (string)root.Attribute("Title");
+            if (view is Page page && title != null && !title.StartsWith("{"))
+            {
+                page.Title = title;
+            }
+
+            Create(root.Elements(), view as Element, view, callingType);
+            return view;
+        }
+
+        static XElement FindXaml(Type type)
+        {
+            foreach (var name in type.Assembly.GetManifestResourceNames().Where(n => n.EndsWith(".xaml")))
+            {
+                using (var stream = type.Assembly.GetManifestResourceStream(name))
+                {
+                    var root = XDocument.Load(stream).Root;
+                    if ((string)root.Attribute(X + "Class") == type.FullName)
+                    {
+                        return root;
+                    }
+                }
+            }
+            throw new InvalidOperationException("No embedded XAML for " + type.FullName);
+        }
+
+        static void Create(IEnumerable<XElement> elements, Element parent, object root, Type rootType)
+        {
+            foreach (var element in elements.Where(e => e.Name.LocalName != "DataTemplate"))
+            {
+                var name = (string)element.Attribute(X + "Name");
+                Type type = null;
+                if (name != null)
+                {
+                    type = typeof(Element).Assembly.GetType("Xamarin.Forms." + element.Name.LocalName, true);
+                }
+                else if (element.Name.NamespaceName.StartsWith(ClrNamespace))
+                {
+                    var ns = element.Name.NamespaceName.Substring(ClrNamespace.Length).Split(';')[0];
+                    type = rootType.Assembly.GetType(ns + "." + element.Name.LocalName);
+                }
+
+                var created = type != null && typeof(Element).IsAssignableFrom(type)
+                    ? (Element)Activator.CreateInstance(type)
+                    : null;
+                if (created != null)
+                {
+                    created.Parent = parent;
+                    parent?.Children.Add(created);
+                    if (name != null)
+                    {
+                        rootType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                            ?.SetValue(root, created);
+                    }
+                }
+
+                Create(element.Elements(), created ?? parent, root, rootType);
+            }
+        }
+    }
+}
