@@ -101,7 +101,7 @@ namespace Xamarin.Forms
                     var item = ((IList)Get(page, parts[0]))[int.Parse(parts[1])];
                     return Setter(page, words[1], item);
                 case "tap":
-                    var command = (ICommand)Get(page, words[1]);
+                    var command = Get(page, words[1]) as ICommand ?? throw new InvalidOperationException(words[1] + " is not a command here");
                     var first = words[1].Split('.')[0];
                     var prefix = Nested(page).Any(v => v.HasOwnBindingContext && v.GetType().Name == first) ? first + "." : "";
                     object parameter = argument.Length > 0 ? argument : null;

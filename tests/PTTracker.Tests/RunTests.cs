@@ -55,15 +55,9 @@ namespace PTTracker.Tests
             }
         }
 
-        [Fact]
-        public void TheRunList_EachSetRecordedLeavesIt_ThenTheFinishPageOpensByItself()
+        static void StartTheFirstProgram()
         {
-            var squats = AddSet("Squats");
-            var lunges = AddSet("Lunges");
-            var planks = AddSet("Planks");
-            AddProgram("Legs", squats, lunges, planks);
-            var menu = StartAtMenu();
-            Tap(menu.ExerciseRunProgramCommand);
+            Tap(StartAtMenu().ExerciseRunProgramCommand);
             var start = Context<ViewModelProgramRunStart>();
             Run(() =>
             {
@@ -71,6 +65,16 @@ namespace PTTracker.Tests
                 start.SelectedPainStartItem = start.PainLevels[5];
             });
             Tap(start.StartProgramCommand);
+        }
+
+        [Fact]
+        public void TheRunList_EachSetRecordedLeavesIt_ThenTheFinishPageOpensByItself()
+        {
+            var squats = AddSet("Squats");
+            var lunges = AddSet("Lunges");
+            var planks = AddSet("Planks");
+            AddProgram("Legs", squats, lunges, planks);
+            StartTheFirstProgram();
 
             var list = Context<ViewModelProgramRunList>();
             Assert.Equal(new[] { "Squats", "Lunges", "Planks" }, list.ExerciseList.Select(e => e.Name));
@@ -106,14 +110,7 @@ namespace PTTracker.Tests
         public void FinishARun_OpensTheCalendar_RefusesAMissingPainLevel_StoresTheEndAndGoesToTheMenu()
         {
             AddProgram("Legs", AddSet("Squats"));
-            Tap(StartAtMenu().ExerciseRunProgramCommand);
-            var start = Context<ViewModelProgramRunStart>();
-            Run(() =>
-            {
-                start.SelectedProgramItem = start.ExercisePrograms[0];
-                start.SelectedPainStartItem = start.PainLevels[5];
-            });
-            Tap(start.StartProgramCommand);
+            StartTheFirstProgram();
             Tap(Context<ViewModelProgramRunList>().FinishCommand);
             var finish = Context<ViewModelProgramRunFinish>();
 
