@@ -95,7 +95,7 @@ namespace Xamarin.Forms
             set
             {
                 _selectedItem = value;
-                ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs(value));
+                ItemSelected?.Invoke(this, new SelectedItemChangedEventArgs());
             }
         }
 
@@ -104,25 +104,10 @@ namespace Xamarin.Forms
 
     public class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(string oldTextValue, string newTextValue)
-        {
-            OldTextValue = oldTextValue;
-            NewTextValue = newTextValue;
-        }
-
-        public string OldTextValue { get; }
-        public string NewTextValue { get; }
+        public string NewTextValue { get; set; }
     }
 
-    public class SelectedItemChangedEventArgs : EventArgs
-    {
-        public SelectedItemChangedEventArgs(object selectedItem)
-        {
-            SelectedItem = selectedItem;
-        }
-
-        public object SelectedItem { get; }
-    }
+    public class SelectedItemChangedEventArgs : EventArgs { }
 
     public class Page : VisualElement
     {
