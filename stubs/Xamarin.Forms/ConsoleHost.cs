@@ -102,6 +102,7 @@ namespace Xamarin.Forms
                     return Setter(page, words[1], item);
                 case "tap":
                     var command = Get(page, words[1]) as ICommand ?? throw new InvalidOperationException(words[1] + " is not a command here");
+                    CheckEnabled(page, words[1]);
                     var first = words[1].Split('.')[0];
                     var prefix = Nested(page).Any(v => v.HasOwnBindingContext && v.GetType().Name == first) ? first + "." : "";
                     object parameter = argument.Length > 0 ? argument : null;
@@ -120,6 +121,19 @@ namespace Xamarin.Forms
                     return () => { };
                 default:
                     throw new InvalidOperationException("commands: set, pick, tap, back, show, quit");
+            }
+        }
+
+        /// <summary>Refuses a tap on a command whose button has IsEnabled bound, in the XAML shown, to a value that is false now.</summary>
+        static void CheckEnabled(Page page, string path)
+        {
+            var dot = path.LastIndexOf('.');
+            var name = path.Substring(dot + 1);
+            var owner = dot < 0 ? Context(page, ref path) : Get(page, path.Substring(0, dot));
+            var enabled = Xaml.Extensions.EnabledBinding(new Element[] { page }.Concat(Nested(page)), name);
+            if (enabled != null && !(bool)Property(owner, enabled).GetValue(owner))
+            {
+                throw new InvalidOperationException(name + " is not enabled: " + enabled + " is false");
             }
         }
 

@@ -25,7 +25,7 @@ namespace Xamarin.Forms.Xaml
 
         public static TXaml LoadFromXaml<TXaml>(this TXaml view, Type callingType)
         {
-            var root = FindXaml(callingType);
+            var root = FindXaml(callingType) ?? throw new InvalidOperationException("No embedded XAML for " + callingType.FullName);
             var title = (string)root.Attribute("Title");
             if (view is Page page && title != null && !title.StartsWith("{"))
             {
@@ -49,7 +49,22 @@ namespace Xamarin.Forms.Xaml
                     }
                 }
             }
-            throw new InvalidOperationException("No embedded XAML for " + type.FullName);
+            return null;
+        }
+
+        /// <summary>The name bound to IsEnabled beside a Command bound to this name, in the XAML of these views; else null.</summary>
+        internal static string EnabledBinding(IEnumerable<Element> views, string command)
+        {
+            return views.Select(v => FindXaml(v.GetType())).Where(root => root != null)
+                .SelectMany(root => root.DescendantsAndSelf())
+                .Where(e => Bound((string)e.Attribute("Command")) == command)
+                .Select(e => Bound((string)e.Attribute("IsEnabled")))
+                .FirstOrDefault(name => name != null);
+        }
+
+        static string Bound(string value)
+        {
+            return value != null && value.StartsWith("{Binding ") ? value.Substring(9).TrimEnd('}').Trim() : null;
         }
 
         static void Create(IEnumerable<XElement> elements, Element parent, object root, Type rootType)
