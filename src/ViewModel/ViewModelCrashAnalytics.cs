@@ -99,6 +99,7 @@ namespace PTTracker.ViewModel
             else if (Analytics.UniqueId == Guid.Empty)
             {
                 _updateAnalyticsValue = true;
+                _allowAnalytics = Analytics.IncludeSending;
                 Analytics.UniqueId = Guid.NewGuid();
                 UpdateAnalyticsDataCommand.Execute(ShowReporting);
             }

@@ -6,6 +6,7 @@ using Xunit;
 
 using PTTracker.Desktop;
 using PTTracker.Models;
+using PTTracker.Services;
 using PTTracker.ViewModel;
 using PTTracker.Views;
 
@@ -73,6 +74,16 @@ namespace PTTracker.Tests
             Answer(true);
             Tap(_options.DeleteHistoryCommand);
             Assert.Equal((1, 1, 0, 0), Counts());
+        }
+
+        [Fact]
+        public void DeletingTheDetailsOfARun_KeepsTheRun()
+        {
+            using (var db = Database())
+            {
+                Assert.False(new RepositoryExercise(db).DeleteProgramRunDetailForRun(1));
+            }
+            Assert.Equal((1, 1, 1, 0), Counts());
         }
 
         [Fact]

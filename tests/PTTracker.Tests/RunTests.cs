@@ -42,6 +42,15 @@ namespace PTTracker.Tests
             Assert.EndsWith("This exercise program doesn't have any exercises", LastAlert);
 
             Run(() => start.SelectedProgramItem = start.ExercisePrograms[1]);
+            using (var db = Database())
+            {
+                db.Execute("create trigger refuse before insert on ExerciseProgramRun begin select raise(abort, 'disk full'); end");
+                Tap(start.StartProgramCommand);
+                Assert.Equal("Start a program run: The program run could not be saved", LastAlert);
+                Assert.IsType<ViewProgramRunStart>(Shown);
+                Assert.Equal(0, db.Table<ExerciseProgramRunDetail>().Count());
+                db.Execute("drop trigger refuse");
+            }
             Tap(start.StartProgramCommand);
 
             Assert.Equal("Legs", Context<ViewModelProgramRunList>().ExerciseProgramName);

@@ -115,6 +115,15 @@ namespace PTTracker.Tests
             Program.Start();
             Assert.DoesNotContain("ANALYTICS AnalyticsSetup", Output);
             Assert.DoesNotContain("CrashReportingStart", Output);
+
+            using (var db = Database())
+            {
+                db.Execute("update Analytics set IncludeSending = 1, UniqueId = ?", Guid.Empty);
+                Program.Start();
+                var stored = db.Table<SendAnalytics>().Single();
+                Assert.True(stored.IncludeSending);
+                Assert.NotEqual(Guid.Empty, stored.UniqueId);
+            }
         }
 
         [Fact]

@@ -354,6 +354,7 @@ namespace PTTracker.Helpers
             catch (SQLiteException ex)
             {
                 connection.Rollback();
+                return -1;
             }
             return program.Id;
         }
@@ -532,7 +533,7 @@ namespace PTTracker.Helpers
                     var exs = GetExerciseProgramRunDetailsOrderById(connection, id );
                     foreach( var e in exs )
                     {
-                        DeleteExerciseProgramRunDetail(connection, e.Id);
+                        connection.Delete<ExerciseProgramRunDetail>(e.Id);
                     }
                 });
                 connection.Commit();

@@ -25,7 +25,8 @@ namespace PTTracker.ViewModel
         private enum ErrorType { 
             None,
             MissingList,
-            ZeroCount
+            ZeroCount,
+            RunNotSaved
         };
 
         public ViewModelProgramRunStart(INavigation navigation) 
@@ -104,6 +105,13 @@ namespace PTTracker.ViewModel
                                             "This exercise program didn't return a list of exercises",
                                             "OK");
                     }
+                    else if (error == ErrorType.RunNotSaved)
+                    {
+                        await Application.Current.MainPage.
+                            DisplayAlert("Start a program run",
+                                        "The program run could not be saved",
+                                        "OK");
+                    }
                     else
                     {
                         await Application.Current.MainPage.
@@ -128,6 +136,10 @@ namespace PTTracker.ViewModel
         private ErrorType CreateNewRun()
         {
             StartNewRun();
+            if (RunId < 0)
+            {
+                return ErrorType.RunNotSaved;
+            }
 
             ExerciseProgram program = _repository.GetExerciseProgramData(_table.ExerciseProgramId);
             _programId = program.Id;

@@ -166,7 +166,7 @@ namespace PTTracker.Services
         /// <summary>
         /// Inserts the program run.
         /// </summary>
-        /// <returns>The program run.</returns>
+        /// <returns>The program run's id, or -1 if it could not be inserted.</returns>
         /// <param name="obj">Object.</param>
         int InsertProgramRun(ExerciseProgramRun obj);
 
