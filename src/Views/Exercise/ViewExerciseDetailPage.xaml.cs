@@ -7,10 +7,10 @@ namespace PTTracker.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewExerciseDetailPage : ContentPage
     {
-        public ViewExerciseDetailPage(int contactID)
+        public ViewExerciseDetailPage(int exerciseId)
         {
             InitializeComponent();
-            BindingContext = new ViewModelExerciseDetails(Navigation, contactID);
+            BindingContext = new ViewModelExerciseDetails(Navigation, exerciseId);
         }
     }
 }

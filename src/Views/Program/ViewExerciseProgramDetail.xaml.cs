@@ -7,10 +7,10 @@ namespace PTTracker.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ViewExerciseProgramDetail : ContentPage
     {
-        public ViewExerciseProgramDetail(int contactID)
+        public ViewExerciseProgramDetail(int programId)
         {
             InitializeComponent();
-            this.BindingContext = new ViewModelExerciseProgramDetail(this.Navigation, contactID);
+            this.BindingContext = new ViewModelExerciseProgramDetail(this.Navigation, programId);
         }
     }
 }

@@ -33,21 +33,21 @@ namespace PTTracker.Converter
                 }
                 else
                 {
-                    var intVal = (ExerciseProgramRunDetail)value;
+                    var detail = (ExerciseProgramRunDetail)value;
 
-                    if (intVal.Initial)
+                    if (detail.Initial)
                     {
                         returnText = "Not started";
                     }
-                    else if (intVal.Partial)
+                    else if (detail.Partial)
                     {
                         returnText = "Partial";
                     }
-                    else if (intVal.Skipped)
+                    else if (detail.Skipped)
                     {
                         returnText = "Skipped";
                     }
-                    else if (intVal.Completed)
+                    else if (detail.Completed)
                     {
                         returnText = "Done";
                     }
