@@ -34,7 +34,7 @@ namespace PTTracker.Helpers
 
         private async Task StartCrashReporting(CrashReportingValues userValues)
         {
-            bool result = DependencyService.Get<ICrashReporting>().CrashReportingStart(true);
+            bool result = DependencyService.Get<ICrashReporting>().CrashReportingStart(userValues.Enable);
 
             if (result)
             {

@@ -8,6 +8,11 @@ namespace PTTracker.Helpers
     public class GenerateSpeadsheet
     {
         /// <summary>
+        /// Why the last call failed: the exception's message and its inner message.
+        /// </summary>
+        public string ErrorMessage { get; private set; }
+
+        /// <summary>
         /// Creates the speadsheet.
         /// </summary>
         /// <returns><c>true</c>, if an error occurred, <c>false</c> otherwise.</returns>
@@ -47,6 +52,7 @@ namespace PTTracker.Helpers
                     innerMessage = e.InnerException.Message;
                 }
 
+                ErrorMessage = e.Message + " " + innerMessage;
                 return true;
             }
         }
@@ -82,8 +88,9 @@ namespace PTTracker.Helpers
 
                 return false;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                ErrorMessage = e.Message + " " + e.InnerException?.Message;
                 return true;
             }
         }

@@ -193,6 +193,7 @@ namespace PTTracker.Helpers
             {
                 oOldOnboardingShow.ShowOnboardPages = showOnboardingPage;
                 oOldOnboardingShow.AppVersion = currentVersion;
+                oOldOnboardingShow.UpdateUTC = System.DateTime.UtcNow;
 
                 return UpdateOnboardingShow(connection, oOldOnboardingShow);
             }

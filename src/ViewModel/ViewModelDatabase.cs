@@ -85,7 +85,7 @@ namespace PTTracker.ViewModel
                 || spreadsheet.ModifySpreadsheet(filespec, "Program run details", _repository.GetAllProgramRunDetailData())
                 || file.SetDownload(directory, fileName, "PT Tracker exercise data");
 
-            await ShowError(error, "The export failed");
+            await ShowError(error, "The export failed\n" + spreadsheet.ErrorMessage);
             if (!error)
             {
                 await Application.Current.MainPage.DisplayAlert(AlertTitle, "The exercise data was exported to " + filespec, "OK");

@@ -70,7 +70,7 @@ namespace PTTracker.ViewModel
                 }
 
                 _selectedExercise = value;
-                NotifyPropertyChanged("SelectedExercise");
+                NotifyPropertyChanged("SelectedExerciseItem");
                 ShowExerciseDetails(value.Id);
             }
         }

@@ -103,7 +103,7 @@ namespace PTTracker.ViewModel
         {
             var version = VersionTracking.CurrentVersion;
 
-            if (_repositoryInitial.UpdateOnbording(ShowOnboarding, DateTime.UtcNow, version))
+            if (_repositoryInitial == null || _repositoryInitial.UpdateOnbording(ShowOnboarding, DateTime.UtcNow, version))
             {
                 await Application.Current.MainPage.DisplayAlert("Miscellaneous", "Onboarding change failed", "OK");
             }

@@ -78,7 +78,7 @@ namespace PTTracker.ViewModel
                 }
 
                 _detailExercise = value;
-                NotifyPropertyChanged("Exercise");
+                NotifyPropertyChanged("ExerciseItem");
             }
         }
 

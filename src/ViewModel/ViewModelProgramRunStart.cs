@@ -155,11 +155,13 @@ namespace PTTracker.ViewModel
                 }
                 else
                 {
+                    _repository.DeleteProgramRun(RunId);
                     return ErrorType.ZeroCount;
                 }
             }
             else
             {
+                _repository.DeleteProgramRun(RunId);
                 return ErrorType.MissingList;
             }
 

@@ -41,7 +41,7 @@ namespace PTTracker.Tests
         }
 
         [Fact]
-        public void Export_WritesAWorksheetEachForSetsProgramsRunsAndDetails()
+        public void Export_WritesAWorksheetEachForSetsProgramsRunsAndDetails_OrSaysWhyItFailed()
         {
             var folder = Path.Combine(Program.DataFolder, "Export");
             Answer(false);
@@ -49,6 +49,12 @@ namespace PTTracker.Tests
             Assert.False(Directory.Exists(folder));
 
             Answer(true);
+            var inTheWay = Enumerable.Range(0, 5).Select(s => Path.Combine(folder, "PTTracker_" + DateTime.Now.AddSeconds(s).ToString("yyyyMMdd_HHmmss") + ".xlsx")).ToList();
+            inTheWay.ForEach(path => Directory.CreateDirectory(path));
+            Tap(_options.ExportCommand);
+            Assert.StartsWith("Database options: The export failed\nError saving file", LastAlert);
+            inTheWay.ForEach(path => Directory.Delete(path));
+
             Tap(_options.ExportCommand);
             var file = Directory.GetFiles(folder).Single();
             Assert.EndsWith(file, LastAlert);

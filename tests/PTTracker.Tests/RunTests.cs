@@ -44,6 +44,7 @@ namespace PTTracker.Tests
             Run(() => start.SelectedProgramItem = start.ExercisePrograms[1]);
             using (var db = Database())
             {
+                Assert.Equal(0, db.Table<ExerciseProgramRun>().Count());
                 db.Execute("create trigger refuse before insert on ExerciseProgramRun begin select raise(abort, 'disk full'); end");
                 Tap(start.StartProgramCommand);
                 Assert.Equal("Start a program run: The program run could not be saved", LastAlert);

@@ -89,7 +89,7 @@ namespace PTTracker.ViewModel.Report
             set
             {
                 _runDateStart = value;
-                NotifyPropertyChanged("RunDateStart");
+                NotifyPropertyChanged("RunDateTimeStart");
             }
         }
 
@@ -111,7 +111,7 @@ namespace PTTracker.ViewModel.Report
             set
             {
                 _runDateEnd = value;
-                NotifyPropertyChanged("RunDateEnd");
+                NotifyPropertyChanged("RunDateTimeEnd");
             }
         }
 
